@@ -21,11 +21,11 @@ public class Button : MonoBehaviour {
 		GetComponent<GUITexture>().texture = m_normalTexture;
 
 		// Sizes are relative to a 1280-pixel-wide layout, so the button scales with screen width;
-		// all four values derive from the inset width.
+		// width and x derive from the inset width, height and y from the inset height.
 		var width = GetComponent<GUITexture>().pixelInset.width / 1280.0f * Screen.width * m_scale;
-		var height = GetComponent<GUITexture>().pixelInset.width / 1280.0f * Screen.width * m_scale;
+		var height = GetComponent<GUITexture>().pixelInset.height / 1280.0f * Screen.width * m_scale;
 		var x = -GetComponent<GUITexture>().pixelInset.width / 1280.0f * Screen.width / 2.0f;
-		var y = -GetComponent<GUITexture>().pixelInset.width / 1280.0f * Screen.width / 2.0f;
+		var y = -GetComponent<GUITexture>().pixelInset.height / 1280.0f * Screen.width / 2.0f;
 		GetComponent<GUITexture>().pixelInset = new Rect(x, y, width, height);
 	}
 	

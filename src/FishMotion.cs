@@ -46,9 +46,8 @@ public class FishMotion : MonoBehaviour {
 		GetComponent<Rigidbody>().position = m_aquariumManager.GetRandomPoint();
 
 		UpdateDestination();
-		// Faces away from the first destination, so the turn toward it starts from the opposite
-		// heading.
-		GetComponent<Rigidbody>().rotation = Quaternion.LookRotation(GetComponent<Rigidbody>().position - m_destination);
+		// Faces the first destination, so the fish sets off toward it.
+		GetComponent<Rigidbody>().rotation = Quaternion.LookRotation(m_destination - GetComponent<Rigidbody>().position);
 
 		// Scales the base speed to between half and one and a half times, so each fish cruises
 		// differently.

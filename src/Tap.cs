@@ -20,8 +20,8 @@ public class Tap : MonoBehaviour {
 	
 	void Update () {
 
-		// Fires every frame the cursor is held, not only on the first press.
-		if (Cursor.IsPressed()) {
+		// Fires once per press, on the frame the cursor goes down.
+		if (Cursor.WasPressed()) {
 			
 			var ray = Camera.main.ScreenPointToRay(Cursor.GetPosition());
 			var hits = Physics.RaycastAll(ray);
