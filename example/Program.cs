@@ -87,13 +87,18 @@ public static class Program {
 		return float.Parse(word, CultureInfo.InvariantCulture);
 	}
 
-	private static void PrintStatus() {
+	public static string VisibleScreen() {
+		return GameObject.Find("GameScreen") ? "GameScreen" : GameObject.Find("HelpScreen") ? "HelpScreen" : "none";
+	}
 
+	public static string TutorialTexture() {
 		var tutorial = GameObject.Find("Tutorial").GetComponent<Tutorial>();
-		var screen = GameObject.Find("GameScreen") ? "GameScreen" : GameObject.Find("HelpScreen") ? "HelpScreen" : "none";
-		var texture = tutorial.m_textureWave.enabled ? "wave" : tutorial.m_textureClick.enabled ? "click" : "hidden";
+		return tutorial.m_textureWave.enabled ? "wave" : tutorial.m_textureClick.enabled ? "click" : "hidden";
+	}
+
+	private static void PrintStatus() {
 		Console.WriteLine(string.Format("[{0:0.00}s] activity {1}, screen {2}, paused {3}, fish {4}, pellets {5}, tutorial {6}",
-			Time.realtimeSinceStartup, Game.GetActivity(), screen, Game.paused, Host.FindAll<FishMotion>().Count,
-			Host.FindAll<FoodElement>().Count, texture));
+			Time.realtimeSinceStartup, Game.GetActivity(), VisibleScreen(), Game.paused, Host.FindAll<FishMotion>().Count,
+			Host.FindAll<FoodElement>().Count, TutorialTexture()));
 	}
 }

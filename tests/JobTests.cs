@@ -139,43 +139,43 @@ public class JobTests : Play {
 
 		Do("click 640 360");
 		Do("key F1");
-		Assert.Equal("HelpScreen", Screen());
+		Assert.Equal("HelpScreen", Program.VisibleScreen());
 		Assert.True(Game.paused);
 		Assert.Equal(0.0f, Time.timeScale);
 		var position = Fish()[0].transform.position;
 		Do("run 10");
 		Assert.Equal(position, Fish()[0].transform.position);
 		Do("key F1");
-		Assert.Equal("GameScreen", Screen());
+		Assert.Equal("GameScreen", Program.VisibleScreen());
 		Assert.False(Game.paused);
 
 		// The press on the help button does not close help; the next press does.
 		Do("mouse 1203 662");
 		Do("press");
 		Do("run 3");
-		Assert.Equal("HelpScreen", Screen());
+		Assert.Equal("HelpScreen", Program.VisibleScreen());
 		Do("release");
 		Do("press");
-		Assert.Equal("GameScreen", Screen());
+		Assert.Equal("GameScreen", Program.VisibleScreen());
 		Assert.Equal(new[] { 2, 2 }, new[] { Heard("GamePaused"), Heard("GameResumed") });
 	}
 
 	[Fact]
 	public void TutorialGoesFromWaveToClickToHiddenAndBackOnT() {
 
-		Assert.True(Tutorial().m_textureWave.enabled);
-		Assert.Equal("none", Screen());
+		Assert.Equal("wave", Program.TutorialTexture());
+		Assert.Equal("none", Program.VisibleScreen());
 		Do("hand on");
-		Assert.True(Tutorial().m_textureClick.enabled);
+		Assert.Equal("click", Program.TutorialTexture());
 		Do("hand off");
-		Assert.True(Tutorial().m_textureWave.enabled);
+		Assert.Equal("wave", Program.TutorialTexture());
 		Do("hand on");
 		Do("click 640 360");
-		Assert.False(Tutorial().m_textureWave.enabled || Tutorial().m_textureClick.enabled);
+		Assert.Equal("hidden", Program.TutorialTexture());
 		Assert.False(PointGrabPlugin.cameraViewVisible);
-		Assert.Equal("GameScreen", Screen());
+		Assert.Equal("GameScreen", Program.VisibleScreen());
 		Do("key T");
-		Assert.True(Tutorial().m_textureWave.enabled);
+		Assert.Equal("wave", Program.TutorialTexture());
 		Assert.True(PointGrabPlugin.cameraViewVisible);
 		Assert.Equal(new[] { 2, 1 }, new[] { Heard("TutorialShown"), Heard("TutorialHidden") });
 	}

@@ -59,12 +59,4 @@ public abstract class Play {
 		fish.GetComponent<Rigidbody>().position = new Vector3(0.0f, 0.5f, z);
 		return fish;
 	}
-
-	protected static string Screen() {
-		return GameObject.Find("GameScreen") ? "GameScreen" : GameObject.Find("HelpScreen") ? "HelpScreen" : "none";
-	}
-
-	protected static Tutorial Tutorial() {
-		return GameObject.Find("Tutorial").GetComponent<Tutorial>();
-	}
 }

@@ -67,7 +67,7 @@ public class RuleTests : Play {
 		Do("click 640 360");
 		Do("key F1");
 		Do("key T");
-		Assert.Equal("none", Screen());
+		Assert.Equal("none", Program.VisibleScreen());
 		Assert.False(Game.paused);
 		Assert.Equal(1.0f, Time.timeScale);
 	}
@@ -75,15 +75,15 @@ public class RuleTests : Play {
 	[Fact]
 	public void AnInteractionPutsOffTheIdleTimeout() {
 
-		Tutorial().m_timeout = 1.0f;
+		GameObject.Find("Tutorial").GetComponent<Tutorial>().m_timeout = 1.0f;
 		Do("click 640 360");
 		Do("run 40");
 		Do("hand on");
 		Do("hand off");
 		Do("run 40");
-		Assert.False(Tutorial().m_textureWave.enabled);
+		Assert.Equal("hidden", Program.TutorialTexture());
 		Do("run 15");
-		Assert.True(Tutorial().m_textureWave.enabled);
+		Assert.Equal("wave", Program.TutorialTexture());
 		Assert.Equal(2, Heard("TutorialShown"));
 	}
 
