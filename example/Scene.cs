@@ -109,7 +109,6 @@ public static class Scene {
 		var motion = fish.AddComponent<FishMotion>();
 		motion.m_swimSpeed = 0.3f;
 		motion.m_turnSpeed = 120.0f;
-		motion.m_spineJoints = new Transform[0];
 		return fish;
 	}
 
