@@ -40,13 +40,13 @@ public class FoodManager : MonoBehaviour {
 			var hits = Physics.RaycastAll(ray);
 
 			var point = Vector3.zero;
-			// If the ray misses the feeding plane the point stays at the origin, and food is
-			// released there.
+			var onPlane = false;
 			for (int i = 0; i < hits.Length; i++) {
 				
 				var hit = hits[i];
 				if (hit.collider == m_feedingPlane) {
 					point = hit.point;
+					onPlane = true;
 				}
 			}
 
@@ -55,6 +55,11 @@ public class FoodManager : MonoBehaviour {
 			if (m_sound && Time.time - m_soundTimestamp >= m_sound.length) {
 				m_soundTimestamp = Time.time;
 				GetComponent<AudioSource>().PlayOneShot(m_sound);
+			}
+
+			// If the ray misses the feeding plane no food is released.
+			if (!onPlane) {
+				return;
 			}
 
 			for (int i = 0; i < m_elementsPerClick; i++) {

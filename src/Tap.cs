@@ -27,16 +27,23 @@ public class Tap : MonoBehaviour {
 			var hits = Physics.RaycastAll(ray);
 			
 			var point = Vector3.zero;
+			var onPlane = false;
 			for (int i = 0; i < hits.Length; i++) {
 				
 				var hit = hits[i];
 				if (hit.collider == m_tappingPlane) {
 					point = hit.point;
+					onPlane = true;
 				}
 			}
 			
 			if (m_sound) {
 				GetComponent<AudioSource>().PlayOneShot(m_sound);
+			}
+			
+			// A press that misses the tapping plane taps nothing.
+			if (!onPlane) {
+				return;
 			}
 			
 			if (m_effectPrefab) {

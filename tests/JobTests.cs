@@ -85,6 +85,8 @@ public class JobTests : Play {
 
 		Do("key Tab");
 		Do("run 30");
+		Do("click 640 200");
+		Assert.Empty(Pellets());
 		Do("click 640 520");
 		Assert.Equal(5, Pellets().Count);
 		Assert.All(Pellets(), p => Assert.InRange(p.transform.position.y, 0.4f, 1.6f));
