@@ -60,9 +60,9 @@ public class NavPointGenerator : MonoBehaviour {
 					pos.y = y0 + j / (float)heightPointNum * (y1 - y0);
 					pos.z = z0 + k / (float)depthPointNum * (z1 - z0);
 					
-					// Filter out points outside the camera frustum.
-					var screenPos = Camera.main.WorldToScreenPoint(pos);
-					if (screenPos.x <= 0.0f || screenPos.x >= Screen.width ||
+					// Filter out points outside the camera frustum, behind the camera included.
+					var screenPos = m_camera.WorldToScreenPoint(pos);
+					if (screenPos.z <= 0.0f || screenPos.x <= 0.0f || screenPos.x >= Screen.width ||
 						screenPos.y <= 0.0f || screenPos.y >= Screen.height) {
 						continue;
 					}
