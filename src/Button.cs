@@ -32,7 +32,6 @@ public class Button : MonoBehaviour {
 	void Update () {
 	
 		var p = Cursor.GetPosition();
-		var pressed = Cursor.IsPressed();
 
 		if (GetComponent<GUITexture>().HitTest(p)) {
 			

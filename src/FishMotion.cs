@@ -86,7 +86,7 @@ public class FishMotion : MonoBehaviour {
 		var lookAhead = m_destination;
 		// Fleeing overrides food; the look-ahead stays on the flee destination until the flee
 		// timer runs out.
-		if (!m_isFleeing && (bool)m_targetFoodElement) {
+		if (!m_isFleeing && m_targetFoodElement) {
 			lookAhead = m_targetFoodElement.transform.position;
 		}
 		

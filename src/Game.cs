@@ -57,7 +57,7 @@ public class Game : MonoBehaviour {
 		}
 		else if (Input.GetKeyDown(KeyCode.Space)) {
 
-			var fish = Instantiate(m_fishPrefabs[Random.Range(0, m_fishPrefabs.Length)]) as GameObject;
+			Instantiate(m_fishPrefabs[Random.Range(0, m_fishPrefabs.Length)]);
 		}
 		else if (Input.GetKeyUp(KeyCode.Tab)) {
 			m_activity = (m_activity == Activity.FEEDING) ? Activity.TAPPING : Activity.FEEDING;

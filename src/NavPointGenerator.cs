@@ -55,7 +55,7 @@ public class NavPointGenerator : MonoBehaviour {
 				
 				for (var k = 0; k <= depthPointNum; k++) {
 					
-					var pos = new Vector3(0.0f, 0.0f, 0.0f);
+					var pos = Vector3.zero;
 					pos.x = x0 + i / (float)widthPointNum * (x1 - x0);
 					pos.y = y0 + j / (float)heightPointNum * (y1 - y0);
 					pos.z = z0 + k / (float)depthPointNum * (z1 - z0);

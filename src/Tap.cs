@@ -54,11 +54,11 @@ public class Tap : MonoBehaviour {
 				if (sphere) {
 					// The effect grows to its prefab scale times the tap radius, matching the area
 					// in which fish flee.
-					sphere.m_destinationScale *= this.m_tapRadius;
+					sphere.m_destinationScale *= m_tapRadius;
 				}
 			}
 			
-			Messenger<Vector3, float>.Broadcast("TapStarted", point, this.m_tapRadius);
+			Messenger<Vector3, float>.Broadcast("TapStarted", point, m_tapRadius);
 		}
 	}
 }
