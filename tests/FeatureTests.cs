@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of the design, in its order.
+/// One test for each feature of the game.
 /// </summary>
-public class JobTests : Play {
+public class FeatureTests : Play {
 
 	[Fact]
 	public void StartSpawnsNamedFishOnNavPoints() {
